@@ -201,6 +201,7 @@ public class Core : MonoBehaviour
     {
         string subject = "My best score";
         string text = "My record score in 'Block Puzzle 2' " + best_score;
+        ShareSheet.Share(subject, text);
     }
 
     public void Like_btn()
