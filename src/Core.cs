@@ -386,6 +386,7 @@ public class Core : MonoBehaviour
         if (rotation > 0)
         {
             rotation_cnt += rotation;
+            isMissingRotate = false;
             plus.gameObject.SetActive(false);
             SaveManager.GetInstance().SM_setRotations(rotation_cnt);
             UpdateRotationGUI();

@@ -22,6 +22,7 @@ public class Jobs
     [InlineData(Cross + "0,0;1,0|| rotations=0", "Play,rotate left,ShopOpen,ShopClose", true, false, "[no rotations", "left:\n  ##\n", "[shop]\n  0123", "[no rotations")]
     [InlineData("", "RemoveAd_btn,ShopBuy 10,ShopBuy 7,Play", true, false, "not paid: remove_ad", "not paid: rotations_10", "!purchase", "rotations: 3")]
     [InlineData("rotations=0", "Play,ShopBuy 10,RemoveAd_btn,restart,Play", true, true, "0  plus", "rotations: 10\n", "rotations: 10\n", "rotations: 10\n")]
+    [InlineData("rotations=0", "Play,rotate left,ShopOpen,ShopBuy 10,ShopClose", true, true, "[no rotations", "rotations: 10\n", "!no rotations")]
     [InlineData("", "Like_btn,MoreGame_btn", true, false, "open: market://details", "open: market://search")]
     [InlineData("best_score=12", "SocialShare", true, false, "share: My best score | My record score in", " 12\n")]
     [InlineData(Cross + "0,0||", "Play,drop left 0 0,restart", true, false, "[menu]  Best score: 21")]
