@@ -410,7 +410,7 @@ public class Core : MonoBehaviour
         
         // Score 0, as on a new game or retry, plays no effect.
         if(score!=0)
-            EffectsScore.myAdres.ScoreUpdate();
+            EffectsScore.instance.ScoreUpdate();
 	}
 
 

@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class EffectsScore : MonoBehaviour
 {
-    public static EffectsScore myAdres;
+    public static EffectsScore instance;
     public GameObject Effects;
     public Animator animator;
 
     void Awake()
     {
-        myAdres = this;
+        instance = this;
     }
 
 
