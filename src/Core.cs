@@ -91,15 +91,15 @@ public class Core : MonoBehaviour
         {
             // FaderHide sets isFade, which raises alpha toward black. FaderShow lowers it toward
             // clear.
-            int x = -1;
+            int direction = -1;
             if (isFade)
             {
-                x = 1;
+                direction = 1;
             }
 
             // Alpha is not clamped, so it can step past 1 or below 0. The next fade starts from
             // that value.
-            sp_fader.color = new Color(0, 0, 0, sp_fader.color.a + Time.deltaTime * x * 3);
+            sp_fader.color = new Color(0, 0, 0, sp_fader.color.a + Time.deltaTime * direction * 3);
             if (isFade == true)
             {
                 if (sp_fader.color.a >= 1)
